@@ -394,6 +394,11 @@ public partial class GemController : MonoBehaviour {
 		((Light)gameObject.GetComponent(typeof(Light))).color = ((Light)((GameObject)tempType.GemsCopy[tnum]).GetComponent(typeof(Light))).color;
 	}
 
+	public virtual void MorphGem(int tnum){
+		((MeshFilter)gameObject.GetComponent(typeof(MeshFilter))).mesh = ((MeshFilter)g0[tnum].GetComponent(typeof(MeshFilter))).mesh;
+		renderer.material = g0[tnum].renderer.material;
+	}
+
 	private int TempNum(int x, int y){
 		return System.Convert.ToInt32(TempNumsArray[x][y]);
 	}

@@ -106,7 +106,7 @@ public class GUISettingss : UnityEngine.MonoBehaviour
             }
             if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.LinuxPlayer)
             {
-                Boo.Lang.Builtins.shell("xdg-open", "http://www.gamestudio.example/Gems/downloads/Linux/Gems.zip");
+                Shell.shell("xdg-open", "http://www.gamestudio.example/Gems/downloads/Linux/Gems.zip");
             }
         }
     }
