@@ -47,9 +47,9 @@ static class Program
 			{
 				case "wait": Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 				case "screen": Print(); break;
-				case "click": GUI.click = rest; Frame(); break;
-				case "slide": GUI.slide[int.Parse(w[1])] = float.Parse(w[2], CultureInfo.InvariantCulture); Frame(); break;
-				case "type": GUI.type[int.Parse(w[1])] = rest.Substring(w[1].Length).Trim(); Frame(); break;
+				case "click": GUI.click = rest; Frame(); Frame(); break;
+				case "slide": GUI.slide[int.Parse(w[1])] = float.Parse(w[2], CultureInfo.InvariantCulture); Frame(); Frame(); break;
+				case "type": GUI.type[int.Parse(w[1])] = rest.Substring(w[1].Length).Trim(); Frame(); Frame(); break;
 				case "key": Host.keys.Add(w[1]); Frame(); Host.keys.Clear(); break;
 				case "hold":
 					Host.keys.UnionWith(w.Skip(2));

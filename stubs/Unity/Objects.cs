@@ -9,7 +9,13 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name { get; set; } = "";
+		private string objectName = "";
+		// A component's name is its object's.
+		public string name
+		{
+			get => this is Component c ? c.gameObject.name : objectName;
+			set { if (this is Component c) c.gameObject.name = value; else objectName = value; }
+		}
 		internal bool destroyed;
 
 		public static implicit operator bool(Object o) => o is not null && !o.destroyed;

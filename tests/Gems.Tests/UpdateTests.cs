@@ -1,0 +1,28 @@
+using System.IO.Compression;
+using Xunit;
+
+namespace Gems.Tests;
+
+// J11: the Mac player's self-update, in a folder laid out as the Mac app.
+public class UpdateTests
+{
+	[Fact]
+	public void ANewerMinorVersionIsDownloadedAndUnzippedOnQuit()
+	{
+		using var play = new Play();
+		play.Serve(data =>
+		{
+			File.WriteAllText(Path.Combine(data, "Gems/downloads/version.txt"), "7.1.1.0");
+			using ZipArchive zip = ZipFile.Open(Path.Combine(data, "Gems/downloads/Data.zip"), ZipArchiveMode.Create);
+			using StreamWriter entry = new StreamWriter(zip.CreateEntry("Data/update.txt").Open());
+			entry.Write("7.1.1.0");
+		});
+		Directory.CreateDirectory(play.File("Gems.app/Contents"));
+		string output = play.Run("wait 4; screen", "--platform OSXPlayer");
+		Assert.Contains("label: Update Installed.", output);
+		Assert.True(File.Exists(play.File("Gems.app/Contents/Data.zip")));
+		play.Run("quit", "--platform OSXPlayer --level Game");
+		Assert.Equal("7.1.1.0", File.ReadAllText(play.File("Gems.app/Contents/Data/update.txt")));
+		Assert.False(File.Exists(play.File("Gems.app/Contents/Data.zip")));
+	}
+}

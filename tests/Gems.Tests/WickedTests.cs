@@ -1,0 +1,33 @@
+using Xunit;
+
+namespace Gems.Tests;
+
+// J6: the Wicked game, where held keypad keys draw the shape of the lines to clear.
+public class WickedTests
+{
+	[Fact]
+	public void AKeypadRowClearsEveryTripleInARowAndNothingElse()
+	{
+		using var play = new Play();
+		string[] screens = Play.Screens(play.Run("wait 6; screen; hold 0.1 keypad1 keypad2 keypad3; wait 3; screen", "--level Twisted --seed 3"));
+		var cleared = new HashSet<(int, int)>();
+		for (int y = 0; y < 10; y++)
+			for (int x = 0; x < 8; x++)
+				if (Play.Cell(screens[0], x, y) == Play.Cell(screens[0], x + 1, y) && Play.Cell(screens[0], x, y) == Play.Cell(screens[0], x + 2, y))
+					cleared.UnionWith(new[] { (x, y), (x + 1, y), (x + 2, y) });
+		Assert.NotEmpty(cleared);
+		Assert.Equal(Play.Score(screens[0]) + 50 * cleared.Count, Play.Score(screens[1]));
+		for (int x = 0; x < 10; x++)
+			for (int y = 0; y < 10; y++)
+				if (!cleared.Any(c => c.Item1 == x && c.Item2 <= y))
+					Assert.Equal(Play.Cell(screens[0], x, y), Play.Cell(screens[1], x, y));
+	}
+
+	[Fact]
+	public void TheHintNeverTakesTheScoreBelowZero()
+	{
+		using var play = new Play();
+		string[] screens = Play.Screens(play.Run("wait 6; key space; screen", "--level Twisted --seed 3"));
+		Assert.Equal(0, Play.Score(screens[0]));
+	}
+}
