@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Numerics;
 using System.Reflection;
 
 namespace Boo.Lang.Runtime
@@ -23,42 +24,20 @@ namespace Boo.Lang.Runtime
 		public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
 		{
 			if (operatorName == "op_Addition" && (lhs is string || rhs is string)) return "" + lhs + rhs;
-			if (lhs is double || rhs is double) return Apply(operatorName, Convert.ToDouble(lhs), Convert.ToDouble(rhs), v => v);
-			if (lhs is float || rhs is float) return Apply(operatorName, Convert.ToDouble(lhs), Convert.ToDouble(rhs), v => (float)v);
+			if (lhs is double || rhs is double) return Apply(operatorName, Convert.ToDouble(lhs), Convert.ToDouble(rhs));
+			if (lhs is float || rhs is float) return Apply(operatorName, Convert.ToSingle(lhs), Convert.ToSingle(rhs));
 			if (lhs is long || rhs is long) return Apply(operatorName, Convert.ToInt64(lhs), Convert.ToInt64(rhs));
 			return Apply(operatorName, Convert.ToInt32(lhs), Convert.ToInt32(rhs));
 		}
 
-		private static object Apply(string op, double a, double b, Func<double, object> box) => op switch
+		private static object Apply<T>(string op, T a, T b) where T : INumber<T> => op switch
 		{
-			"op_Addition" => box(a + b),
-			"op_Subtraction" => box(a - b),
-			"op_Multiply" => box(a * b),
-			"op_Division" => box(a / b),
+			"op_Addition" => a + b,
+			"op_Subtraction" => a - b,
+			"op_Multiply" => a * b,
+			"op_Division" => a / b,
 			"op_LessThan" => a < b,
 			"op_GreaterThan" => a > b,
-			_ => throw new MissingMethodException(op),
-		};
-
-		private static object Apply(string op, long a, long b) => op switch
-		{
-			"op_Addition" => a + b,
-			"op_Subtraction" => a - b,
-			"op_Multiply" => a * b,
-			"op_Division" => a / b,
-			"op_LessThan" => a < b,
-			"op_GreaterThan" => (object)(a > b),
-			_ => throw new MissingMethodException(op),
-		};
-
-		private static object Apply(string op, int a, int b) => op switch
-		{
-			"op_Addition" => a + b,
-			"op_Subtraction" => a - b,
-			"op_Multiply" => a * b,
-			"op_Division" => a / b,
-			"op_LessThan" => a < b,
-			"op_GreaterThan" => (object)(a > b),
 			_ => throw new MissingMethodException(op),
 		};
 

@@ -34,6 +34,16 @@ public class BoardTests
 	}
 
 	[Fact]
+	public void ALineOfFiveLeavesABrickInItsMiddle()
+	{
+		using var play = new Play();
+		string[] screens = Play.Screens(play.Run("wait 8; screen; drag 5 6 up; wait 3; screen", "--level Game --seed 230"));
+		Assert.Equal("3 O 1 3 3 6 3 3 1 2", screens[0][(screens[0].IndexOf("board:\n") + 7)..].Split('\n')[2]);
+		Assert.Equal("B", Play.Cell(screens[1], 5, 7));
+		Assert.Equal(Play.Score(screens[0]) + 200, Play.Score(screens[1]));
+	}
+
+	[Fact]
 	public void TheHintCostsPoints()
 	{
 		using var play = new Play();
