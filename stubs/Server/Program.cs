@@ -60,5 +60,6 @@ app.MapGet("/{**path}", (HttpContext c) =>
 	return file.StartsWith(root + Path.DirectorySeparatorChar) && File.Exists(file) ? Results.File(file, "application/octet-stream") : Results.NotFound();
 });
 
+app.Start();
 Console.WriteLine($"serving {root} on 127.0.0.1:{port}");
-app.Run();
+app.WaitForShutdown();
