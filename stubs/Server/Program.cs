@@ -51,7 +51,7 @@ app.MapGet("/Gems/addwinner.php", (HttpRequest r) =>
 });
 
 // The licence servers refuse whatever they are sent: an empty answer is "not registered".
-app.MapPost("/Gems/register/{page}", (string page) => Results.Text(""));
+app.Map("/Gems/register/{page}", (string page) => Results.Text(""));
 
 // Everything else is a file of the folder, by the request's path.
 app.MapGet("/{**path}", (HttpContext c) =>

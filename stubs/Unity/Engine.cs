@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static string prefsFile = "PlayerPrefs.txt";
 		public static float step = 0.02f;
-		public static bool paced = true;
 		public static readonly Dictionary<string, Action> levels = new Dictionary<string, Action>();
 		public static HashSet<string> keys = new HashSet<string>();
 		public static bool mouseButton;
@@ -97,11 +96,8 @@ namespace UnityEngine
 				pendingLevel = null;
 				Load(level);
 			}
-			if (paced)
-			{
-				int ahead = (int)(Time.time * 1000 - clock.ElapsedMilliseconds);
-				if (ahead > 0) System.Threading.Thread.Sleep(ahead);
-			}
+			int ahead = (int)(Time.time * 1000 - clock.ElapsedMilliseconds);
+			if (ahead > 0) System.Threading.Thread.Sleep(ahead);
 		}
 
 		public static void Quit()
@@ -240,7 +236,6 @@ namespace UnityEngine
 		private static System.Random rng = new System.Random();
 		public static void InitState(int seed) => rng = new System.Random(seed);
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 
 		public static Quaternion rotation
 		{

@@ -37,8 +37,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
-			if (obj is Component c) c.gameObject.components.Remove(c);
-			else if (obj is GameObject go) Host.toDestroy.Add(go);
+			if (obj is GameObject go) Host.toDestroy.Add(go);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -144,9 +143,7 @@ namespace UnityEngine
 		public ParticleEmitter particleEmitter => gameObject.particleEmitter;
 		public GUIText guiText => gameObject.guiText;
 		public GUITexture guiTexture => gameObject.guiTexture;
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public Component GetComponent(string type) => gameObject.GetComponent(type);
 
 		internal virtual Component Clone() => (Component)MemberwiseClone();
@@ -204,7 +201,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		public Vector3 position;
 		public Quaternion rotation = Quaternion.identity;
@@ -246,8 +243,6 @@ namespace UnityEngine
 			foreach (Transform child in children) child.parentTransform = null;
 			children.Clear();
 		}
-
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		internal override Component Clone()
 		{

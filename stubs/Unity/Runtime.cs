@@ -127,7 +127,7 @@ namespace UnityScript.Lang
 	}
 
 	// UnityScript's JavaScript-like Array: it grows when an item past its end is set.
-	public class Array : IEnumerable
+	public class Array
 	{
 		private readonly List<object> items;
 
@@ -163,7 +163,5 @@ namespace UnityScript.Lang
 			for (int i = 0; i < items.Count; i++) result.SetValue(items[i], i);
 			return result;
 		}
-
-		public IEnumerator GetEnumerator() => items.GetEnumerator();
 	}
 }
