@@ -41,6 +41,7 @@ public class GUIAbout : MonoBehaviour
 			if (nic.NetworkInterfaceType != NetworkInterfaceType.Loopback && mac != string.Empty)
 				return mac;
 		}
+		//no network card: an address that no computer is registered with
 		return "000000000000";
 	}
 
