@@ -158,8 +158,16 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) Send(mb, message);
 		}
 
-		private static MethodInfo Method(MonoBehaviour mb, string message) =>
-			mb.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+		private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
+		// Looked up once for each script type and message, not at every frame.
+		private static MethodInfo Method(MonoBehaviour mb, string message)
+		{
+			var key = (mb.GetType(), message);
+			if (!methods.TryGetValue(key, out MethodInfo m))
+				methods[key] = m = key.Item1.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			return m;
+		}
 
 		// A message to a script; an exception is logged and the frame goes on, as in Unity.
 		internal static void Send(MonoBehaviour mb, string message)
