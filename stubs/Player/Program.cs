@@ -5,7 +5,7 @@
 //                                        [--seed N] [--appstore] [--level Splash|Game|Twisted|Settings|Scores|About|Moon]
 //
 // Commands: wait SECONDS | screen | click TEXT | slide N VALUE | type N TEXT | key NAME
-//           | hold SECONDS NAME... | drag X Y up|down|left|right | quit
+//           | hold SECONDS NAME... | drag X Y up|down|left|right | load LEVEL | quit
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -33,6 +33,8 @@ static class Program
 				default: Console.Error.WriteLine("unknown option " + args[i]); return;
 			}
 		}
+		// A Mac player runs from inside its own bundle, where the self-update writes.
+		if (Host.platform == RuntimePlatform.OSXPlayer) System.IO.Directory.CreateDirectory("Gems.app/Contents");
 		Levels.Register();
 		Host.Load(first);
 		Console.WriteLine("level: " + first);
@@ -57,6 +59,7 @@ static class Program
 					Host.keys.Clear();
 					break;
 				case "drag": Drag(int.Parse(w[1]), int.Parse(w[2]), w[3]); break;
+				case "load": Application.LoadLevel(rest); Frame(); Frame(); break;
 				default: Console.WriteLine("unknown command: " + w[0]); break;
 			}
 		}
@@ -117,6 +120,10 @@ static class Program
 		Console.WriteLine("objects: " + string.Join(", ", names));
 		foreach (GameObject go in live)
 			if (go.audio != null && go.audio.isPlaying) Console.WriteLine("playing " + go.name + ": " + go.audio.clip.name);
+		if (level == "Moon") PrintMoon(live);
+		GameObject fondo = GameObject.Find("Background");
+		if (fondo) Console.WriteLine("background: " + (fondo.renderer.material.mainTexture?.name ?? "black"));
+		if (UnityEngine.Camera.main?.gameObject.GetComponent<GlowEffect>() is GlowEffect glow) Console.WriteLine("glow: " + (glow.enabled ? "on" : "off"));
 		UnityScript.Lang.Array[] board = level == "Game" ? CreateGems.GemsArray : level == "Twisted" ? Twisted_CreateGems.GemsArray : null;
 		if (board == null || board[0] == null) return;
 		Console.WriteLine("board:");
@@ -126,7 +133,19 @@ static class Program
 				var gem = board[x].length > y ? board[x][y] as GameObject : null;
 				if (!gem || !gem.activeInHierarchy || !gem.renderer.enabled) return ".";
 				string mesh = gem.GetComponent<MeshFilter>().mesh.name;
-				return mesh == "gem" ? gem.renderer.material.name : mesh;
+				return (mesh == "gem" ? gem.renderer.material.name : mesh) + (gem.GetComponent<Light>() is Light halo && halo.enabled ? "*" : "");
 			})));
+	}
+
+	// Where the generator put each object: its distance from the moon and its speed; and how far the moon has turned.
+	static void PrintMoon(List<GameObject> live)
+	{
+		Transform moon = GameObject.Find("Moon").transform;
+		foreach (GameObject go in live.Where(go => go.name == "Coin" || go.name == "Diamond" || go.name == "D Spikes"))
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}: distance {1:0.0}, speed {2:0.0}",
+				go.name, (go.transform.position - moon.position).magnitude, go.rigidbody?.velocity.magnitude ?? 0));
+		Quaternion turn = moon.rotation;
+		double z = 2 * Math.Atan2(turn.z, turn.w) * 180 / Math.PI;
+		Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Moon rotation z: {0:0.0}", (z % 360 + 360) % 360));
 	}
 }

@@ -44,11 +44,12 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void TheHintCostsPoints()
+	public void TheHintLightsAGemAndCostsPoints()
 	{
 		using var play = new Play();
 		string[] screens = Play.Screens(play.Run("wait 8; screen; key space; screen", "--level Game --seed 17"));
 		Assert.Equal(Play.Score(screens[0]) - 150, Play.Score(screens[1]));
+		Assert.Equal((0, 1), (screens[0].Count(c => c == '*'), screens[1].Count(c => c == '*')));
 	}
 
 	[Fact]

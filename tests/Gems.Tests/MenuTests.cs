@@ -35,6 +35,7 @@ public class MenuTests
 
 		string[] next = Play.Screens(play.Run("wait 8; screen; click Settings; screen"));
 		Assert.DoesNotContain("text Score", next[0]);
+		Assert.Contains("background: Glyph Stone\nglow: off\n", next[0]);
 		Assert.Contains("toggle: Relax Mode [on]", next[1]);
 		Assert.Contains("toggle: Glowing Effect [off]", next[1]);
 		Assert.Contains("grid: Advanced [selected]", next[1]);

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Gems.Tests;
 
-// J11: the Mac player's self-update, in a folder laid out as the Mac app.
+// J11: the Mac player's self-update, into the Gems.app bundle the Mac player runs from.
 public class UpdateTests
 {
 	[Fact]
@@ -17,7 +17,6 @@ public class UpdateTests
 			using StreamWriter entry = new StreamWriter(zip.CreateEntry("Data/update.txt").Open());
 			entry.Write("7.1.1.0");
 		});
-		Directory.CreateDirectory(play.File("Gems.app/Contents"));
 		string output = play.Run("wait 4; screen", "--platform OSXPlayer");
 		Assert.Contains("label: Update Installed.", output);
 		Assert.True(File.Exists(play.File("Gems.app/Contents/Data.zip")));

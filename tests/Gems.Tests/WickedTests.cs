@@ -38,10 +38,11 @@ public class WickedTests
 	}
 
 	[Fact]
-	public void TheHintNeverTakesTheScoreBelowZero()
+	public void TheHintLightsThreeGemsAndNeverTakesTheScoreBelowZero()
 	{
 		using var play = new Play();
-		string[] screens = Play.Screens(play.Run("wait 6; key space; screen", "--level Twisted --seed 3"));
-		Assert.Equal(0, Play.Score(screens[0]));
+		string[] screens = Play.Screens(play.Run("wait 6; screen; key space; screen", "--level Twisted --seed 3"));
+		Assert.Equal((0, 3), (screens[0].Count(c => c == '*'), screens[1].Count(c => c == '*')));
+		Assert.Equal(0, Play.Score(screens[1]));
 	}
 }
