@@ -80,7 +80,7 @@ public class GUIScores : MonoBehaviour
 	public virtual IEnumerator postWinner(object email, object name, object score)
 	{
 		string hash = Md5.Md5Sum("" + name + score + secretKey);
-		string winscore_url = addWinnerUrl + "email=" + email + "&name=" + WWW.EscapeURL((string)name) + "&score=" + score + "&hash=" + hash;
+		string winscore_url = addWinnerUrl + "email=" + WWW.EscapeURL((string)email) + "&name=" + WWW.EscapeURL((string)name) + "&score=" + score + "&hash=" + hash;
 		WWW hs_post = new WWW((string)winscore_url);
 		yield return hs_post;//wait until the download is done
 	}
@@ -95,6 +95,7 @@ public class GUIScores : MonoBehaviour
 			puntajes = hs_get.text;
 			lines = puntajes.Split(("\n")[0]);
 			linecount = lines.Length - 1;
+			if (linecount < 1) yield break;
 			words = lines[linecount-1].Split((" ")[0]);
 			int wordlength = (int)words.Length-1;
 			lastscore = int.Parse(words[wordlength]);
@@ -108,8 +109,8 @@ public class GUIScores : MonoBehaviour
 				for (int i = 0; i < lines.Length; i++){
 					words = lines[i].Split((" ")[0]);
 					numberlist = numberlist + "\n" + words[0];
-					playerlist = playerlist + "\n" + lines[i].Substring(words[0].Length,lines[i].Length - words[words.Length-1].Length);
-					playerlist = playerlist.Substring(0,playerlist.Length-3);
+					playerlist = playerlist + "\n" + lines[i].Substring(words[0].Length,lines[i].Length - words[0].Length - words[words.Length-1].Length);
+					playerlist = playerlist.Substring(0,playerlist.Length-1);
 					scorelist = scorelist + "\n" + words[words.Length-1];
 				}
 				numberlist = numberlist.Substring(1);

@@ -17,10 +17,11 @@ public class Shell : MonoBehaviour {
     public static string shell(string filename, string arguments) {
 
         Process tempProc = shellp(filename, arguments);
+        tempProc.StandardInput.Close(); tempProc.BeginErrorReadLine();
 
         string r = tempProc.StandardOutput.ReadToEnd();
 
-        tempProc.WaitForExit();
+        tempProc.WaitForExit(); tempProc.Close();
 
         return r;
     }

@@ -56,11 +56,21 @@ public class BoardTests
 	public void ALockedGameEndsAtTheFirstLifeLost()
 	{
 		using var play = new Play();
-		string output = play.Run("wait 5; screen; wait 3; screen; wait 4", "--level Game --seed 30");
+		string output = play.Run("wait 6.5; screen; wait 1.5; screen; wait 4", "--level Game --seed 30");
 		string[] screens = Play.Screens(output);
 		Assert.Contains("texture Lives: life3", screens[0]);
 		Assert.Contains("texture Lives: life2", screens[1]);
 		Assert.Contains("GameOver", screens[1]);
+		Assert.Equal(Play.Score(screens[0]), Play.Score(screens[1]));
 		Assert.Contains("level: About", output);
+	}
+
+	[Fact]
+	public void AVerticalFourEndingInAQuadBombTakesTheBombWithIt()
+	{
+		using var play = new Play();
+		string[] screens = Play.Screens(play.Run("wait 5; screen; wait 1; screen", "--level Game --seed 30"));
+		Assert.Equal(("2", "2", "2", "Q"), (Play.Cell(screens[0], 6, 1), Play.Cell(screens[0], 6, 2), Play.Cell(screens[0], 6, 3), Play.Cell(screens[0], 6, 4)));
+		Assert.DoesNotContain("Q", screens[1][screens[1].IndexOf("board:")..]);
 	}
 }

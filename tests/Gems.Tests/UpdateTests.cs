@@ -24,4 +24,13 @@ public class UpdateTests
 		Assert.Equal("7.1.1.0", File.ReadAllText(play.File("Gems.app/Contents/Data/update.txt")));
 		Assert.False(File.Exists(play.File("Gems.app/Contents/Data.zip")));
 	}
+
+	// The update's unzip is run through Shell: a command that waits for input or writes much to its errors still returns.
+	[Fact]
+	public void ShellEndsACommandThatWaitsForInputOrWritesMuchToItsErrors()
+	{
+		Task<string> run = Task.Run(() => Shell.shell("sh", "-c \"cat; head -c 100000 /dev/zero >&2; echo done\""));
+		Assert.True(run.Wait(20_000), "the command did not end");
+		Assert.Equal("done\n", run.Result);
+	}
 }

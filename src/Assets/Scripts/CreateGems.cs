@@ -467,7 +467,7 @@ public class CreateGems : MonoBehaviour {
 								if (GemAt (j21, i21+3).gameObject.tag != "QuadBomb") GemAt (j21, i21+3).active = false;
 								else if (!bbsecond) {
 									if (!bbfirst) {
-										GemAt (j21, i21+2).active = false;
+										GemAt (j21, i21+3).active = false;
 										TopMost (j21, i21+1);
 									}
 									bbfirst = false;
@@ -552,7 +552,7 @@ public class CreateGems : MonoBehaviour {
 							deactcounter ++;
 
 							if (deactcounter > 100) {
-								ScoreScript.points = ScoreScript.points + 50 + GUISettingss.selectionLevel*50 ;
+								if (!lifehit) ScoreScript.points = ScoreScript.points + 50 + GUISettingss.selectionLevel*50 ;
 								if (NumAt (i5, j5)< 10 && NumAt (i5, j5) >= 0 && !((GameObject)Sounds [NumAt (i5, j5)]).audio.isPlaying && !lifehit) {
 									((GameObject)Sounds [NumAt (i5, j5)]).audio.volume = 1;
 									((GameObject)Sounds [NumAt (i5, j5)]).audio.volume = GUISettingss.volumeFX;

@@ -80,6 +80,7 @@ public class LifeScript : UnityEngine.MonoBehaviour
 	{
 		RuntimeServices.SetProperty(this.gameover, "active", true);
 		LifeScript.lives = -1;
+		((UnityEngine.Component)this).audio.clip = Drama;
 		((UnityEngine.Component)this).audio.volume = GUISettingss.volumeFX;
 		((UnityEngine.Component)this).audio.Play();
 		yield return new UnityEngine.WaitForSeconds(3f);

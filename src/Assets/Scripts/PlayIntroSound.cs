@@ -226,11 +226,11 @@ public virtual System.Collections.IEnumerator InitializeGame(){
 				upgprogress = www.progress;
 					yield return (object)new WaitForSeconds(0.1f);
 				}
-			if(string.IsNullOrEmpty(www.error))
+			if(string.IsNullOrEmpty(www.error)){
 				System.IO.File.WriteAllBytes("Gems.app/Contents/Data.zip", www.bytes);
-			else
+				messageString = "Update Installed. Changes will not take \nplace until you next run the Game.";
+			}else
 			print("Error");
-			messageString = "Update Installed. Changes will not take \nplace until you next run the Game.";
 			updating = false;
 			yield return (object)new WaitForSeconds(2);
 		}else {
@@ -246,10 +246,10 @@ public virtual System.Collections.IEnumerator InitializeGame(){
 					System.String progpath = UnityEngine.Application.dataPath .Substring(0, UnityScript.Lang.Extensions.get_length(UnityEngine.Application.dataPath)-10) .Replace("/", "\\");
 					System.String theupdpath = (System.String)progpath + "\\Gems_Data\\Data.zip";
 					System.IO.File.WriteAllBytes(theupdpath, www.bytes);
+					messageString = "Update Installed. Changes will not take \nplace until you next run the Game.";
 				}
 				else
 				print("Error");
-				messageString = "Update Installed. Changes will not take \nplace until you next run the Game.";
 				updating = false;
 				yield return (object)new WaitForSeconds(2);
 			}

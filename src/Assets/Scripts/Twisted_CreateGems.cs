@@ -444,7 +444,7 @@ public class Twisted_CreateGems : MonoBehaviour
 		            if (!RuntimeServices.ToBool(RuntimeServices.GetProperty(GemsArray[y][z], "active"))) {
 		                deactcounter++;
 		                if (deactcounter > 100) {
-		                    ScoreScript.points += 50 + GUISettingss.selectionLevel * 50;
+		                    if (!lifehit) ScoreScript.points += 50 + GUISettingss.selectionLevel * 50;
 		                    
 		                    if (!RuntimeServices.ToBool(RuntimeServices.GetProperty(RuntimeServices.GetProperty(Sounds[RuntimeServices.UnboxInt32(NumsArray[y][z])], "audio"), "isPlaying")) && !lifehit) {
 		                        RuntimeServices.SetProperty(RuntimeServices.GetProperty(Sounds[RuntimeServices.UnboxInt32(NumsArray[y][z])], "audio"), "volume", 1f);

@@ -188,7 +188,9 @@ public class BackgroundMusic : MonoBehaviour {
 		ee = dd[0].Replace(" ", String.Empty);
 		songfilename = ee + ext;
 	
-		while (played(cc) || (offline && !File.Exists (songspath + separator + songfilename))){
+		while (played(cc) || dd.Length < 3 || (offline && !File.Exists (songspath + separator + songfilename))){
+			if (!played(cc)) playedSongs.Add(cc);
+			if (aa.Length== playedSongs.Count) playedSongs.Clear();
 			cc = aa[UnityEngine.Random.Range(0,aa.Length)];
 			dd = cc.Split(","[0]);
 			ee = dd[0].Replace(" ", String.Empty);
@@ -217,6 +219,12 @@ public class BackgroundMusic : MonoBehaviour {
 			
 		// Save it
 			StartCoroutine(SaveSong());
+		// or play from the folder when the server can't give it
+			if (!String.IsNullOrEmpty (www.error)){
+				offline = true;
+				StartCoroutine(GetNewSong());
+				yield break;
+			}
 		}
 		else{
 		//Load music from file
