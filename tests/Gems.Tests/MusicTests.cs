@@ -29,7 +29,7 @@ public class MusicTests
 
 	static readonly string Shipped = Path.Combine(Play.Root, "stubs/Server/data/audio");
 
-	// Inverted copies of the shipped songs in the Songs folder, as if played before; or of one second-long Ogg streams.
+	// Inverted copies in the Songs folder, as if played before: of the shipped songs, or of Ogg streams that many seconds long.
 	static void Keep(Play play, int seconds = 0)
 	{
 		Directory.CreateDirectory(play.Songs);
