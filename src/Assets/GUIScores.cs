@@ -70,7 +70,7 @@ public class GUIScores : MonoBehaviour
 	{
 		string hash = Md5.Md5Sum("" + name + score + secretKey);
 		string highscore_url = addScoreUrl + "name=" + WWW.EscapeURL((string)name) + "&score=" + score + "&hash=" + hash;
-		WWW hs_post = new WWW((string)highscore_url);
+		WWW hs_post = new WWW(highscore_url);
 		yield return hs_post;//wait until the download is done
 		if (!string.IsNullOrEmpty(hs_post.error)) {
 			errormsg = "You need to be connected to the Internet to post your score.";
@@ -81,7 +81,7 @@ public class GUIScores : MonoBehaviour
 	{
 		string hash = Md5.Md5Sum("" + name + score + secretKey);
 		string winscore_url = addWinnerUrl + "email=" + WWW.EscapeURL((string)email) + "&name=" + WWW.EscapeURL((string)name) + "&score=" + score + "&hash=" + hash;
-		WWW hs_post = new WWW((string)winscore_url);
+		WWW hs_post = new WWW(winscore_url);
 		yield return hs_post;//wait until the download is done
 	}
 	
@@ -97,7 +97,7 @@ public class GUIScores : MonoBehaviour
 			linecount = lines.Length - 1;
 			if (linecount < 1) yield break;
 			words = lines[linecount-1].Split((" ")[0]);
-			int wordlength = (int)words.Length-1;
+			int wordlength = words.Length-1;
 			lastscore = int.Parse(words[wordlength]);
 			if (lines.Length > 9)
 				secondscore = int.Parse(lines[9].Split((" ")[0])[lines[9].Split((" ")[0]).Length-1]);

@@ -30,16 +30,16 @@ public class IntroScreen : UnityEngine.MonoBehaviour
 		if (!this.MyVideoTexture.isPlaying)
 		{
 			this.MyVideoTexture.Play();
-			((UnityEngine.Component)this).audio.Play();
+			this.audio.Play();
 		}
 		GUISettingss.volumeFX = UnityEngine.PlayerPrefs.GetFloat("VolumeFX", 1F);
 		GUISettingss.volumeBG = UnityEngine.PlayerPrefs.GetFloat("VolumeBG", 0.5F);
 		GUISettingss.selectionLevel = UnityEngine.PlayerPrefs.GetInt("Level", 0);
 		GUISettingss.selectionFondo = UnityEngine.PlayerPrefs.GetInt("Fondo", 0);
-		GUISettingss.showInstructions = ((UnityEngine.PlayerPrefs.GetInt("ShowInstructions", 1) == 1) ? 1 : 0) != 0;
-		GUISettingss.relaxMode = ((UnityEngine.PlayerPrefs.GetInt("RelaxMode", 0) == 1) ? 1 : 0) != 0;
-		GUISettingss.wickedMode = ((UnityEngine.PlayerPrefs.GetInt("WickedMode", 0) == 1) ? 1 : 0) != 0;
-		GUISettingss.glowfx = ((UnityEngine.PlayerPrefs.GetInt("Glow", 1) == 1) ? 1 : 0) != 0;
+		GUISettingss.showInstructions = (UnityEngine.PlayerPrefs.GetInt("ShowInstructions", 1) == 1);
+		GUISettingss.relaxMode = (UnityEngine.PlayerPrefs.GetInt("RelaxMode", 0) == 1);
+		GUISettingss.wickedMode = (UnityEngine.PlayerPrefs.GetInt("WickedMode", 0) == 1);
+		GUISettingss.glowfx = (UnityEngine.PlayerPrefs.GetInt("Glow", 1) == 1);
 		GUISettingss.lite = this.lite;
 		yield return new UnityEngine.WaitForSeconds(1f);
 		GUIAbout.unlocked = !this.lite;
@@ -49,7 +49,7 @@ public class IntroScreen : UnityEngine.MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (!this.MyVideoTexture.isPlaying && !((UnityEngine.Component)this).audio.isPlaying && IntroScreen.allchecks)
+		if (!this.MyVideoTexture.isPlaying && !this.audio.isPlaying && IntroScreen.allchecks)
 		{
 			if (GUISettingss.wickedMode)
 			{
@@ -67,7 +67,7 @@ public class IntroScreen : UnityEngine.MonoBehaviour
 		UnityEngine.GUI.matrix = UnityEngine.Matrix4x4.TRS(UnityEngine.Vector3.zero, UnityEngine.Quaternion.AngleAxis(0, new UnityEngine.Vector3(0, 1, 0)), new UnityEngine.Vector3(1F * UnityEngine.Screen.width / GUISettingss.widthLimit, 1F * UnityEngine.Screen.width / GUISettingss.widthLimit, 1f));
 		int tw = GUISettingss.widthLimit;
 		int th = GUISettingss.widthLimit * UnityEngine.Screen.height / UnityEngine.Screen.width;
-		UnityEngine.GUI.Box(new UnityEngine.Rect((float)(tw / 2 - 300), (float)(th / 2 - 200), (float)600, (float)400), this.MyVideoTexture);
+		UnityEngine.GUI.Box(new UnityEngine.Rect(tw / 2 - 300, th / 2 - 200, 600, 400), this.MyVideoTexture);
 	}
 
 	public virtual void Main()

@@ -44,19 +44,19 @@ public class LifeScript : UnityEngine.MonoBehaviour
 	{
 		if (RuntimeServices.EqualityOperator(LifeScript.lives, 3))
 		{
-			((UnityEngine.Component)this).guiTexture.texture = this.life3;
+			this.guiTexture.texture = this.life3;
 		}
 		if (RuntimeServices.EqualityOperator(LifeScript.lives, 2))
 		{
-			((UnityEngine.Component)this).guiTexture.texture = this.life2;
+			this.guiTexture.texture = this.life2;
 		}
 		if (RuntimeServices.EqualityOperator(LifeScript.lives, 1))
 		{
-			((UnityEngine.Component)this).guiTexture.texture = this.life1;
+			this.guiTexture.texture = this.life1;
 		}
 		if (RuntimeServices.EqualityOperator(LifeScript.lives, 0))
 		{
-			((UnityEngine.Component)this).guiTexture.texture = this.life0;
+			this.guiTexture.texture = this.life0;
 		}
 		if (GUIAbout.unlocked || GUIAbout.koins > 0)
 		{
@@ -80,9 +80,9 @@ public class LifeScript : UnityEngine.MonoBehaviour
 	{
 		RuntimeServices.SetProperty(this.gameover, "active", true);
 		LifeScript.lives = -1;
-		((UnityEngine.Component)this).audio.clip = Drama;
-		((UnityEngine.Component)this).audio.volume = GUISettingss.volumeFX;
-		((UnityEngine.Component)this).audio.Play();
+		this.audio.clip = Drama;
+		this.audio.volume = GUISettingss.volumeFX;
+		this.audio.Play();
 		yield return new UnityEngine.WaitForSeconds(3f);
 		if (GUIAbout.unlocked)
 		{

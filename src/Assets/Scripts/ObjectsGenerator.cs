@@ -53,7 +53,7 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 			i = 0;
 			while (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, thecoins)))
 			{
-				ObjectsGenerator.createCoin(((UnityEngine.Component)ObjectsGenerator.moon).transform.position, false);
+				ObjectsGenerator.createCoin(ObjectsGenerator.moon.transform.position, false);
 				i = RuntimeServices.InvokeBinaryOperator("op_Addition", i, 1);
 			}
 		}
@@ -62,7 +62,7 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 			i = 0;
 			while (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, thediamonds)))
 			{
-				ObjectsGenerator.createDiamond(((UnityEngine.Component)ObjectsGenerator.moon).transform.position, false);
+				ObjectsGenerator.createDiamond(ObjectsGenerator.moon.transform.position, false);
 				i = RuntimeServices.InvokeBinaryOperator("op_Addition", i, 1);
 			}
 		}
@@ -71,7 +71,7 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 			i = 0;
 			while (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", i, thespikes)))
 			{
-				ObjectsGenerator.createSpike(((UnityEngine.Component)ObjectsGenerator.moon).transform.position, false);
+				ObjectsGenerator.createSpike(ObjectsGenerator.moon.transform.position, false);
 				i = RuntimeServices.InvokeBinaryOperator("op_Addition", i, 1);
 			}
 		}
@@ -80,7 +80,7 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 	public static void createCoin(UnityEngine.Vector3 tposition, bool ingame)
 	{
 		UnityEngine.Transform tcoin = (UnityEngine.Transform)UnityEngine.Object.Instantiate(ObjectsGenerator.coin, tposition, UnityEngine.Random.rotation);
-		((UnityEngine.Object)tcoin).name = "Coin";
+		tcoin.name = "Coin";
 		if (ingame)
 		{
 		}
@@ -90,13 +90,13 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 		}
 		UnityEngine.Vector3 bspawn = ObjectsGenerator.moon.position - tcoin.position;
 		tcoin.rotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, -bspawn);
-		((UnityEngine.Component)tcoin).rigidbody.velocity = tcoin.forward * 15;
+		tcoin.rigidbody.velocity = tcoin.forward * 15;
 	}
 
 	public static void createDiamond(UnityEngine.Vector3 tposition, bool ingame)
 	{
 		UnityEngine.Transform tdiamond = (UnityEngine.Transform)UnityEngine.Object.Instantiate(ObjectsGenerator.diamond, tposition, UnityEngine.Random.rotation);
-		((UnityEngine.Object)tdiamond).name = "Diamond";
+		tdiamond.name = "Diamond";
 		if (ingame)
 		{
 		}
@@ -111,7 +111,7 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 	public static void createSpike(UnityEngine.Vector3 tposition, bool ingame)
 	{
 		UnityEngine.Transform tspike = (UnityEngine.Transform)UnityEngine.Object.Instantiate(ObjectsGenerator.spikes, tposition, UnityEngine.Random.rotation);
-		((UnityEngine.Object)tspike).name = "D Spikes";
+		tspike.name = "D Spikes";
 		if (ingame)
 		{
 		}
@@ -121,7 +121,7 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 		}
 		UnityEngine.Vector3 bspawn = ObjectsGenerator.moon.position - tspike.position;
 		tspike.rotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, -bspawn);
-		((UnityEngine.Component)tspike).rigidbody.velocity = tspike.forward * 15;
+		tspike.rigidbody.velocity = tspike.forward * 15;
 	}
 
 	public virtual void Main()

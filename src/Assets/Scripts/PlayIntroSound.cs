@@ -57,7 +57,7 @@ public virtual System.Collections.IEnumerator InitializeGame(){
 			theemail = PlayerPrefs.GetString("Email", string.Empty);
 			thecode = PlayerPrefs.GetString("KeyCode", string.Empty);
 		}
-		yield return (object)new WaitForSeconds(1);
+		yield return new WaitForSeconds(1);
 		if(RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_GreaterThan", UnityRuntimeServices.GetProperty(theemail, "length"), 6))){
 			System.String usecode = GUIAbout.generatePassword((string)(object)theemail, "Subscription");
 			if(RuntimeServices.EqualityOperator(usecode, thecode)){
@@ -205,16 +205,16 @@ public virtual System.Collections.IEnumerator InitializeGame(){
 		}else{
 			GUIAbout.unlocked = false;
 		} WWW wwwV = new WWW("http://www.puzzlemaker.example/Gems/downloads/version.txt");
-		yield return (object)wwwV;
+		yield return wwwV;
 		if(string.IsNullOrEmpty(wwwV.error))
 			publishedversion = wwwV.text;
 		WWW wwwM = new WWW("http://www.puzzlemaker.example/Gems/downloads/mayorversion.txt");
-		yield return (object)wwwM;
+		yield return wwwM;
 		if(string.IsNullOrEmpty(wwwM.error))
 			publmayorversion = wwwM.text;
 		if( Application.platform == RuntimePlatform.OSXPlayer ){
 			WWW wwwP = new WWW("http://www.puzzlemaker.example/Gems/downloads/preversion.txt");
-			yield return (object)wwwP;
+			yield return wwwP;
 			if(string.IsNullOrEmpty(wwwP.error))
 				previousversion = wwwP.text;
 		}
@@ -224,7 +224,7 @@ public virtual System.Collections.IEnumerator InitializeGame(){
 			WWW www = new WWW("http://www.puzzlemaker.example/Gems/downloads/Data.zip");
 				while(!www.isDone) {
 				upgprogress = www.progress;
-					yield return (object)new WaitForSeconds(0.1f);
+					yield return new WaitForSeconds(0.1f);
 				}
 			if(string.IsNullOrEmpty(www.error)){
 				System.IO.File.WriteAllBytes("Gems.app/Contents/Data.zip", www.bytes);
@@ -232,7 +232,7 @@ public virtual System.Collections.IEnumerator InitializeGame(){
 			}else
 			print("Error");
 			updating = false;
-			yield return (object)new WaitForSeconds(2);
+			yield return new WaitForSeconds(2);
 		}else {
 				if(!RuntimeServices.EqualityOperator(publishedversion, gameversion)  &&  RuntimeServices.EqualityOperator(publmayorversion, mayorversion)  &&  Application.platform == RuntimePlatform.WindowsPlayer){
 				updating = true;
@@ -240,18 +240,18 @@ public virtual System.Collections.IEnumerator InitializeGame(){
 				WWW www = new WWW("http://www.puzzlemaker.example/Gems/downloads/WData.zip");
 				while(!www.isDone) {
 					upgprogress = www.progress;
-					yield return (object)new WaitForSeconds(0.1f);
+					yield return new WaitForSeconds(0.1f);
 				}
 				if(string.IsNullOrEmpty(www.error)){
 					System.String progpath = UnityEngine.Application.dataPath .Substring(0, UnityScript.Lang.Extensions.get_length(UnityEngine.Application.dataPath)-10) .Replace("/", "\\");
-					System.String theupdpath = (System.String)progpath + "\\Gems_Data\\Data.zip";
+					System.String theupdpath = progpath + "\\Gems_Data\\Data.zip";
 					System.IO.File.WriteAllBytes(theupdpath, www.bytes);
 					messageString = "Update Installed. Changes will not take \nplace until you next run the Game.";
 				}
 				else
 				print("Error");
 				updating = false;
-				yield return (object)new WaitForSeconds(2);
+				yield return new WaitForSeconds(2);
 			}
 		}
 		PlayIntroSound.allchecks = true;

@@ -397,7 +397,7 @@ public class Twisted_CreateGems : MonoBehaviour
 		    MarkedArray[y] = new Array();
 		    for (int z = 0; z < 10; z++) {
 		        int n = UnityEngine.Random.Range(0, gemrange);
-		        GemsArray[y].Push(UnityEngine.Object.Instantiate((UnityEngine.Object)Gems[n], new Vector3((((float) y)*3), 0, (((float) z)*3)), Quaternion.identity));
+		        GemsArray[y].Push(UnityEngine.Object.Instantiate((UnityEngine.Object)Gems[n], new Vector3(y*3, 0, z*3), Quaternion.identity));
 		        NumsArray[y].Push(n);
 		        MarkedArray[y].Push(n);
 		        RuntimeServices.SetProperty(GemsArray[y][z], "active", false);
@@ -463,7 +463,7 @@ public class Twisted_CreateGems : MonoBehaviour
 		                }
 		                
 		                int n = UnityEngine.Random.Range(0, gemrange);
-		                GemsArray[y].Push(UnityEngine.Object.Instantiate((UnityEngine.Object)Gems[n], new Vector3((((float) y)*3), 0, (((float) (10+more))*3)), Quaternion.identity));
+		                GemsArray[y].Push(UnityEngine.Object.Instantiate((UnityEngine.Object)Gems[n], new Vector3(y*3, 0, (10+more)*3), Quaternion.identity));
 		                NumsArray[y].Push(n);
 		                more++;
 		            }
