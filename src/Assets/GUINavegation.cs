@@ -68,9 +68,8 @@ public class GUINavegation : MonoBehaviour
 		PlayerPrefs.SetInt("WickedMode", GUISettingss.wickedMode ? 1 : 0);
 		PlayerPrefs.SetInt("Glow", GUISettingss.glowfx ? 1 : 0);
 		PlayerPrefs.SetInt("Netbook", GUISettingss.netbook ? 1 : 0);
-		string result;
 		if (Application.platform == RuntimePlatform.OSXPlayer && File.Exists ("Gems.app/Contents/Data.zip")) {
-			result = Shell.shell ("unzip", "-od Gems.app/Contents Gems.app/Contents/Data.zip");
+			Shell.shell ("unzip", "-od Gems.app/Contents Gems.app/Contents/Data.zip");
 			File.Delete ("Gems.app/Contents/Data.zip");
 		} else if (Application.platform == RuntimePlatform.WindowsPlayer) {
 			string extractTo = Application.dataPath.Substring (0, Application.dataPath.Length - 10);
@@ -111,7 +110,7 @@ public class GUINavegation : MonoBehaviour
 			
 				sw.Close();
 
-				result = Shell.shell ("cscript.exe", "Gems_Data/Update.vbs");
+				Shell.shell ("cscript.exe", "Gems_Data/Update.vbs");
 				File.Delete (destination2_folder + "/Data.zip");
 				File.Delete (destination2_folder + "/Update.vbs");
 			}

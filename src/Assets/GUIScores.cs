@@ -97,8 +97,7 @@ public class GUIScores : MonoBehaviour
 			linecount = lines.Length - 1;
 			if (linecount < 1) yield break;
 			words = lines[linecount-1].Split((" ")[0]);
-			int wordlength = words.Length-1;
-			lastscore = int.Parse(words[wordlength]);
+			lastscore = int.Parse(words[words.Length-1]);
 			if (lines.Length > 9)
 				secondscore = int.Parse(lines[9].Split((" ")[0])[lines[9].Split((" ")[0]).Length-1]);
 			if (lines.Length > 1) {

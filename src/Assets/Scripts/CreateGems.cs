@@ -778,8 +778,7 @@ public class CreateGems : MonoBehaviour {
 			for ( int j = 0 ; j < 10; j++) {
 				if (NumAt (i, j) >= 0 && NumAt (i, j) == num) {
 					GemAt (i, j).active = false;
-					bool tempsparks = true;
-					GemAt (i, j).transform.Find ("Diamond FX/Sparks").gameObject.active = tempsparks;
+					GemAt (i, j).transform.Find ("Diamond FX/Sparks").gameObject.active = true;
 				}
 			}
 		}
