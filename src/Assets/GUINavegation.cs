@@ -76,12 +76,12 @@ public class GUINavegation : MonoBehaviour
 			extractTo = extractTo.Replace ("/", "\\");
 			string pathToZipFile = extractTo + "\\Gems_Data\\Data.zip";
 			string extractTemp = extractTo + "\\Gems_Data\\Temp";
-			string destination2_folder = Application.dataPath;
+			string dataFolder = Application.dataPath;
 
-			if (File.Exists(destination2_folder + "/Data.zip"))
+			if (File.Exists(dataFolder + "/Data.zip"))
 			{
-				if (File.Exists(destination2_folder + "/Update.vbs"))
-				{File.Delete(destination2_folder + "/Update.vbs");}
+				if (File.Exists(dataFolder + "/Update.vbs"))
+				{File.Delete(dataFolder + "/Update.vbs");}
 
 				StreamWriter sw = File.CreateText("Gems_Data\\Update.vbs");
 				sw.WriteLine("pathToZipFile = \""+pathToZipFile+"\"");
@@ -111,8 +111,8 @@ public class GUINavegation : MonoBehaviour
 				sw.Close();
 
 				Shell.shell ("cscript.exe", "Gems_Data/Update.vbs");
-				File.Delete (destination2_folder + "/Data.zip");
-				File.Delete (destination2_folder + "/Update.vbs");
+				File.Delete (dataFolder + "/Data.zip");
+				File.Delete (dataFolder + "/Update.vbs");
 			}
 		}
 	}

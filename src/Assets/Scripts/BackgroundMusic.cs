@@ -28,7 +28,7 @@ public class BackgroundMusic : MonoBehaviour {
 	string audioURL = "http://music.example/audio/gemsurl.txt";
 	string songsURL = "http://music.example/audio/gemssongs.txt";
 	
-	string gameNname = "Gems";
+	string gameName = "Gems";
 	
 	public void Awake(){
 		DontDestroyOnLoad(transform.gameObject);
@@ -38,19 +38,19 @@ public class BackgroundMusic : MonoBehaviour {
 	
 //MAC EDITOR
 		if(Application.platform == RuntimePlatform.OSXEditor){
-			songspath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/"+ gameNname + "/Songs";
+			songspath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/"+ gameName + "/Songs";
 			if (!Directory.Exists (songspath)) Directory.CreateDirectory (songspath);
 		}
 //MAC
 		offline = false;
 		separator = "/";
 		if(Application.platform == RuntimePlatform.OSXPlayer){
-			songspath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/"+ gameNname + "/Songs";
+			songspath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/"+ gameName + "/Songs";
 			if (!Directory.Exists (songspath)) Directory.CreateDirectory (songspath);
 		}
 //iPHONE
 		if(Application.platform == RuntimePlatform.IPhonePlayer){
-			songspath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),"Library/Caches") + "/" + gameNname + "/Songs";
+			songspath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),"Library/Caches") + "/" + gameName + "/Songs";
 			if (!Directory.Exists (songspath)) Directory.CreateDirectory (songspath);
 		}
 //ANDROID
@@ -72,7 +72,7 @@ public class BackgroundMusic : MonoBehaviour {
 		}
 //LINUX
 		if(Application.platform == RuntimePlatform.LinuxPlayer){
-			songspath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/"+ gameNname + "/Songs";
+			songspath = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/Library/Application Support/quabeTix Games/"+ gameName + "/Songs";
 			if (!Directory.Exists (songspath)) Directory.CreateDirectory (songspath);
 		}
 		
@@ -155,10 +155,10 @@ public class BackgroundMusic : MonoBehaviour {
 		
 		status = String.Empty;
 		
-		string[] aa;
-		string cc;
-		string[] dd;
-		string ee;
+		string[] lines;
+		string line;
+		string[] fields;
+		string songname;
 		
 	// Local path differs in Windows and Mac
 		if (offline){
@@ -180,36 +180,36 @@ public class BackgroundMusic : MonoBehaviour {
 		}
 		
 		//SPLITS THE LIST INTO PARTS
-		aa = songs.Split("\n"[0]);
+		lines = songs.Split("\n"[0]);
 		
 		//CHOOSES A RANDOM LINE FROM THE LIST VIA RANDOM RANGE FUNCTION
-		cc = aa[UnityEngine.Random.Range(0,aa.Length)];
-		dd = cc.Split(","[0]);
-		ee = dd[0].Replace(" ", String.Empty);
-		songfilename = ee + ext;
+		line = lines[UnityEngine.Random.Range(0,lines.Length)];
+		fields = line.Split(","[0]);
+		songname = fields[0].Replace(" ", String.Empty);
+		songfilename = songname + ext;
 	
-		while (played(cc) || dd.Length < 3 || (offline && !File.Exists (songspath + separator + songfilename))){
-			if (!played(cc)) playedSongs.Add(cc);
-			if (aa.Length== playedSongs.Count) playedSongs.Clear();
-			cc = aa[UnityEngine.Random.Range(0,aa.Length)];
-			dd = cc.Split(","[0]);
-			ee = dd[0].Replace(" ", String.Empty);
-			songfilename = ee + ext;
+		while (played(line) || fields.Length < 3 || (offline && !File.Exists (songspath + separator + songfilename))){
+			if (!played(line)) playedSongs.Add(line);
+			if (lines.Length== playedSongs.Count) playedSongs.Clear();
+			line = lines[UnityEngine.Random.Range(0,lines.Length)];
+			fields = line.Split(","[0]);
+			songname = fields[0].Replace(" ", String.Empty);
+			songfilename = songname + ext;
 				
 			yield return null;
 		}
 		
-		playedSongs.Add(cc);
+		playedSongs.Add(line);
 	
-		if (aa.Length== playedSongs.Count) playedSongs.Clear();
+		if (lines.Length== playedSongs.Count) playedSongs.Clear();
 	
 	//SETS THE WHOLE LINE TECH INFO TO FIRST FOLDER IN ARRAY
-		song = dd[0];
+		song = fields[0];
 			
-		if (dd.Length < 3) yield break;
+		if (fields.Length < 3) yield break;
 		
 	//SETS THE THIRD FIELD IN ARRAY TO INTEGER AND SAVES IT AS A MORE ACCESIBLE VARIABLE
-		tduration = int.Parse(dd[2]);
+		tduration = int.Parse(fields[2]);
 	
 	// Check if song is downloaded
 		if (!File.Exists (songspath + separator + songfilename)){
@@ -252,11 +252,11 @@ public class BackgroundMusic : MonoBehaviour {
 		status = "downloading";
 	}
 	
-	public bool played (object songnumber){
+	public bool played (object line){
 		bool played_song = false;
 		
 		for (int i= 0; i < playedSongs.Count; i++)
-			if (object.Equals(playedSongs[i], songnumber)) played_song = true;
+			if (object.Equals(playedSongs[i], line)) played_song = true;
 		
 		return played_song;
 	}

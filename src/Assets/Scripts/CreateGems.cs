@@ -98,10 +98,10 @@ public class CreateGems : MonoBehaviour {
 		firstpass = true;
 		initialized = true;
 
-		GlowEffect temp = (GlowEffect)Camera.main.GetComponent("GlowEffect");
+		GlowEffect glowfx = (GlowEffect)Camera.main.GetComponent("GlowEffect");
 
-		if (GUISettingss.glowfx) temp.enabled = true;
-		else temp.enabled = false;
+		if (GUISettingss.glowfx) glowfx.enabled = true;
+		else glowfx.enabled = false;
 
 		if (GUISettingss.relaxMode) {
 			scoresObject.SetActive(false);
@@ -562,8 +562,8 @@ public class CreateGems : MonoBehaviour {
 								GemAt (i5, j5).active = true;
 
 								Component[] emitters = GemAt (i5, j5).gameObject.GetComponentsInChildren(typeof(ParticleEmitter));
-								foreach (ParticleEmitter emives in emitters) {
-									emives.particleEmitter.emit = true;
+								foreach (ParticleEmitter emitter in emitters) {
+									emitter.particleEmitter.emit = true;
 								}
 
 								GemAt (i5, j5).transform.DetachChildren();

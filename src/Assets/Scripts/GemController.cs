@@ -26,7 +26,7 @@ public partial class GemController : MonoBehaviour {
 	private float gemRate = 2;
 	private int rand;
 	private int tempColor;
-	private CreateGems tempType;
+	private CreateGems creator;
 	public bool debbug;
 	private int randomizedPower = 30;
 	public bool debug;
@@ -34,8 +34,8 @@ public partial class GemController : MonoBehaviour {
 	public virtual void Start ()
 	{
 		assignedTag = string.Empty;
-		tempType = (CreateGems)(GameObject.FindGameObjectWithTag("MainCamera").GetComponent("CreateGems"));
-		var abc = Random.Range(0, randomizedPower);
+		creator = (CreateGems)(GameObject.FindGameObjectWithTag("MainCamera").GetComponent("CreateGems"));
+		var roll = Random.Range(0, randomizedPower);
 		rotx = Random.Range(-50, 50);
 		roty = Random.Range(-50, 50);
 		rotz = Random.Range(-50, 50);
@@ -47,11 +47,11 @@ public partial class GemController : MonoBehaviour {
 		dragged = false;
 		clickable = true;
 		
-		if(abc == 1)
+		if(roll == 1)
 		gameObject.tag = "Multicolor";
-		else if(abc == 2)
+		else if(roll == 2)
 		gameObject.tag = "MorphGem";
-		else if(abc == 3)
+		else if(roll == 3)
 		gameObject.tag = "Overkill";
 	}
 	
@@ -335,7 +335,7 @@ public partial class GemController : MonoBehaviour {
 			}
 			if(Time.time > nextGem){
 				rand = Random.Range(0, GUISettingss.selectionLevel+8);
-				renderer.material.color = ((GameObject)tempType.GemsCopy[rand]).renderer.material.color;
+				renderer.material.color = ((GameObject)creator.GemsCopy[rand]).renderer.material.color;
 				ChangeParticles(rand);
 				nextGem = Time.time + gemRate;
 			}
@@ -386,12 +386,12 @@ public partial class GemController : MonoBehaviour {
 	public virtual void ChangeParticles(int tnum){
 		if(transform.childCount > 0)	
 		Destroy(transform.Find("Diamond FX").gameObject);
-		var go = (GameObject)Instantiate(((GameObject)tempType.GemsCopy[tnum]).transform.Find("Diamond FX").gameObject, transform.position, transform.rotation);
+		var go = (GameObject)Instantiate(((GameObject)creator.GemsCopy[tnum]).transform.Find("Diamond FX").gameObject, transform.position, transform.rotation);
 		if (go)
 			go.transform.parent = transform;
 		go.name = "Diamond FX";
 		
-		((Light)gameObject.GetComponent(typeof(Light))).color = ((Light)((GameObject)tempType.GemsCopy[tnum]).GetComponent(typeof(Light))).color;
+		((Light)gameObject.GetComponent(typeof(Light))).color = ((Light)((GameObject)creator.GemsCopy[tnum]).GetComponent(typeof(Light))).color;
 	}
 
 	public virtual void MorphGem(int tnum){

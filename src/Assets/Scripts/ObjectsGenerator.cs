@@ -88,8 +88,8 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 		{
 			tcoin.position = tcoin.position + tcoin.up * UnityEngine.Random.Range(30, 30 + 10 * GUISettingss.selectionLevel);
 		}
-		UnityEngine.Vector3 bspawn = ObjectsGenerator.moon.position - tcoin.position;
-		tcoin.rotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, -bspawn);
+		UnityEngine.Vector3 toMoon = ObjectsGenerator.moon.position - tcoin.position;
+		tcoin.rotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, -toMoon);
 		tcoin.rigidbody.velocity = tcoin.forward * 15;
 	}
 
@@ -104,8 +104,8 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 		{
 			tdiamond.position = tdiamond.position + tdiamond.up * UnityEngine.Random.Range(30, 30 + 10 * GUISettingss.selectionLevel);
 		}
-		UnityEngine.Vector3 bspawn = ObjectsGenerator.moon.position - tdiamond.position;
-		tdiamond.rotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, -bspawn);
+		UnityEngine.Vector3 toMoon = ObjectsGenerator.moon.position - tdiamond.position;
+		tdiamond.rotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, -toMoon);
 	}
 
 	public static void createSpike(UnityEngine.Vector3 tposition, bool ingame)
@@ -119,8 +119,8 @@ public class ObjectsGenerator : UnityEngine.MonoBehaviour
 		{
 			tspike.position = tspike.position + tspike.up * UnityEngine.Random.Range(30, 30 + 10 * GUISettingss.selectionLevel);
 		}
-		UnityEngine.Vector3 bspawn = ObjectsGenerator.moon.position - tspike.position;
-		tspike.rotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, -bspawn);
+		UnityEngine.Vector3 toMoon = ObjectsGenerator.moon.position - tspike.position;
+		tspike.rotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.up, -toMoon);
 		tspike.rigidbody.velocity = tspike.forward * 15;
 	}
 

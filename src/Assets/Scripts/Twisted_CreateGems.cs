@@ -413,7 +413,7 @@ public class Twisted_CreateGems : MonoBehaviour
 	
 	public void checklines ()
 	{
-		bool clm = false;
+		bool found = false;
 		
 		if (x1 > 0 || y1 > 0) {
 		    for (int y = 0; y < 10; y++) {
@@ -423,14 +423,14 @@ public class Twisted_CreateGems : MonoBehaviour
 		                RuntimeServices.SetProperty(GemsArray[y][z], "active", false);
 		                RuntimeServices.SetProperty(GemsArray[y + x1][z + y1], "active", false);
 		                RuntimeServices.SetProperty(GemsArray[y + x2][z + y2], "active", false);
-		                clm = true;
+		                found = true;
 		            }
 		        }
 		    }
 		}
 		
 		
-		if ((clm) || (lifehit)) {
+		if ((found) || (lifehit)) {
 		    if (hinted) {
 		        myhalo1.enabled = false;
 		        myhalo2.enabled = false;
@@ -511,15 +511,15 @@ public class Twisted_CreateGems : MonoBehaviour
 	
 	public void checkstop ()
 	{
-		bool stoped = false;
+		bool found = false;
 		for (int y = 0; y < 10; y++) {
 		    for (int z = 0; z < GemsArray[y].length; z++) {
 		        if (!RuntimeServices.EqualityOperator(Mathf.Round(RuntimeServices.UnboxSingle(RuntimeServices.InvokeBinaryOperator("op_Division", RuntimeServices.GetProperty(RuntimeServices.GetProperty(RuntimeServices.GetProperty(GemsArray[y][z], "transform"), "position"), "z"), 3))), RuntimeServices.InvokeBinaryOperator("op_Division", RuntimeServices.GetProperty(RuntimeServices.GetProperty(RuntimeServices.GetProperty(GemsArray[y][z], "transform"), "position"), "z"), 3)))
-		            stoped = true;
+		            found = true;
 		    }
 		}
 		
-		if (!stoped) {
+		if (!found) {
 		    moving = false;
 		    
 		    if (RuntimeServices.ToBool(RuntimeServices.GetProperty(gameblocked, "active")))
