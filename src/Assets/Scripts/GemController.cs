@@ -334,7 +334,7 @@ public partial class GemController : MonoBehaviour {
 			assignedTag = "MorphGem";
 			}
 			if(Time.time > nextGem){
-				rand = Random.Range(0, GUISettingss.selectionLevel+8);
+				rand = Random.Range(0, CreateGems.gemrange);
 				renderer.material.color = ((GameObject)creator.GemsCopy[rand]).renderer.material.color;
 				ChangeParticles(rand);
 				nextGem = Time.time + gemRate;
