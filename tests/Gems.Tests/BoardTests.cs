@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Gems.Tests;
 
-// J5 and J7: the classic game's moves and rules, and the lives.
+// The classic game's moves and rules, and the lives.
 public class BoardTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Gems.Tests;
 
-// J3 and J4: the menu bar, the settings and what is kept of them.
+// The menu bar, the settings and what is kept of them.
 public class MenuTests
 {
 	[Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Gems.Tests;
 
-// J12 and the game's own MD5, which signs the scores and derives the key codes.
+// The objects around the moon, and the game's own MD5, which signs the scores and derives the key codes.
 public class MoonTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Gems.Tests;
 
-// J10: the background music, from the music server or from the copies kept in the Songs folder.
+// The background music, from the music server or from the copies kept in the Songs folder.
 public class MusicTests
 {
 	static byte[] Inverted(byte[] bytes) => bytes.Select(b => (byte)~b).ToArray();

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Gems.Tests;
 
-// J8: the local top 10 and the global top 100.
+// The local top 10 and the global top 100.
 public class ScoresTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Gems.Tests;
 
-// J1, J2 and J9: the splash's licence and version checks, the App Store start, and registration.
+// The splash's licence and version checks, the App Store start, and registration.
 public class StartTests
 {
 	[Fact]

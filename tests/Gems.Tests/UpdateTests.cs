@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Gems.Tests;
 
-// J11: the Mac player's self-update, into the Gems.app bundle the Mac player runs from.
+// The Mac player's self-update, into the Gems.app bundle the Mac player runs from.
 public class UpdateTests
 {
 	[Fact]

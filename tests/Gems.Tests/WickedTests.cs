@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Gems.Tests;
 
-// J6: the Wicked game, where held keypad keys draw the shape of the lines to clear.
+// The Wicked game, where held keypad keys draw the shape of the lines to clear.
 public class WickedTests
 {
 	// Holding keypad 1, 2 and 3 clears every three equal gems in a row, and nothing else; each scores points.
