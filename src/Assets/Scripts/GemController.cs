@@ -164,7 +164,7 @@ public partial class GemController : MonoBehaviour {
 			|| transform.position.x > CreateGems.initialx+2 || transform.position.x < CreateGems.initialx-2){
 			var a = myx;
 			var b = myy;
-			var gobool = false;
+			var makesline = false;
 			
 			TempNumsArray = (UnityScript.Lang.Array[])new UnityScript.Lang.Array(10).ToBuiltin(typeof(UnityScript.Lang.Array));
 			for (var l = 0; l < 10; l++){
@@ -189,14 +189,14 @@ public partial class GemController : MonoBehaviour {
 				if(TempNum(i,j) == TempNum(i+1,j) || TempNum(i,j)==13)
 				if(TempNum(i+1,j) == TempNum(i+2,j) || TempNum(i+1,j)==13 || TempNum(i+2,j)==13)
 				if(TempNum(i,j)!=14 && TempNum(i+1,j)!=14)
-				gobool = true;
+				makesline = true;
 				if(TempNum(i+1,j)==13)
 				if(TempNum(i,j)==TempNum(i+2,j) || TempNum(i+2,j)==13)
 				if(TempNum(i,j)!=14 && TempNum(i+2,j)!=14)	
-				gobool = true;
+				makesline = true;
 				if(TempNum(i+2,j)==13 && TempNum(i,j)==TempNum(i+1,j)
 				&& TempNum(i,j)!=14 && TempNum(i+1,j)!=14)
-				gobool = true;
+				makesline = true;
 				}
 			}
 			for (var k = 0; k < 10; k++){
@@ -205,17 +205,17 @@ public partial class GemController : MonoBehaviour {
 				if(TempNum(k,n) == TempNum(k,n+1) || TempNum(k,n)==13)
 				if(TempNum(k,n+1) == TempNum(k,n+2) || TempNum(k,n+1)==13 || TempNum(k,n+2)==13)
 				if(TempNum(k,n)!=14 && TempNum(k,n+1)!=14)
-				gobool = true;
+				makesline = true;
 				if(TempNum(k,n+1)==13)
 				if(TempNum(k,n)==TempNum(k,n+2) || TempNum(k,n+2)==13)
 				if(TempNum(k,n)!=14 && TempNum(k,n+2)!=14)	
-				gobool = true;
+				makesline = true;
 				if(TempNum(k,n+2)==13 && TempNum(k,n)==TempNum(k,n+1)
 				&& TempNum(k,n)!=14 && TempNum(k,n+1)!=14)
-				gobool = true;
+				makesline = true;
 				}
 			}
-			if(gobool == true){
+			if(makesline == true){
 				if(transform.position.z > CreateGems.initialz+2)
 				{
 					SetZ(transform, CreateGems.initialz + 3);

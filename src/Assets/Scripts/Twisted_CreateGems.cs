@@ -669,7 +669,7 @@ public class Twisted_CreateGems : MonoBehaviour
 		    }
 		    
 		    for (int y = 0; y < 10; y++) {
-		        for (int n3 = 10; n3 < 20; n3++)
+		        for (int z = 10; z < 20; z++)
 		            if (GemsArray[y].length > 10) {
 		                UnityEngine.Object.Destroy((UnityEngine.Object)RuntimeServices.GetProperty(GemsArray[y][GemsArray[y].length-1], "gameObject"));
 		                GemsArray[y].Pop();
@@ -704,9 +704,9 @@ public class Twisted_CreateGems : MonoBehaviour
 		}
 		
 		if (hinted) {
-		    float t2 = Time.time * 0.5f;
-		    t2 = t2 - Mathf.Floor(t2);
-		    float glow = Mathf.Sin(t2 * 2 * Mathf.PI);
+		    float f = Time.time * 0.5f;
+		    f = f - Mathf.Floor(f);
+		    float glow = Mathf.Sin(f * 2 * Mathf.PI);
 		    myhalo1.intensity = glow + 1;
 		    myhalo2.intensity = glow + 1;
 		    myhalo3.intensity = glow + 1;
