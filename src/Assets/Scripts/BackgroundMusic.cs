@@ -206,8 +206,6 @@ public class BackgroundMusic : MonoBehaviour {
 	//SETS THE WHOLE LINE TECH INFO TO FIRST FOLDER IN ARRAY
 		song = fields[0];
 			
-		if (fields.Length < 3) yield break;
-		
 	//SETS THE THIRD FIELD IN ARRAY TO INTEGER AND SAVES IT AS A MORE ACCESIBLE VARIABLE
 		tduration = int.Parse(fields[2]);
 	
